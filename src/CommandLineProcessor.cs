@@ -570,11 +570,13 @@ namespace IxdeLio
 				else
 				{
 					error_msg = "Error: Output package filepath not specified.";
+					exit_code = ApplicationExitCode.InvalidArgument;
 				}
 			}
 			else
 			{
 				error_msg = "Error: Crank application not specified.";
+				exit_code = ApplicationExitCode.InvalidArgument;
 			}
 
 			return exit_code;
@@ -753,10 +755,10 @@ namespace IxdeLio
 
 					if(s2.IsValid())
 					{
-						// QUAMEREL35 allows up to 240x320 and every other device up to 800x480. The
+						// QUAMEREL28 allows up to 240x320 and every other device up to 800x480. The
 						// depth must match exactly, not just fit.
-						int max_width = p.device == Package.Device.QUAMEREL35 ? 240 : 800;
-						int max_height = p.device == Package.Device.QUAMEREL35 ? 320 : 480;
+						int max_width = p.device == Package.Device.QUAMEREL28 ? 240 : 800;
+						int max_height = p.device == Package.Device.QUAMEREL28 ? 320 : 480;
 						//Currently, only 70 & 100 versions use 24bpp
 						int expected_depth = p.device == Package.Device.QUAMEREL70_256MB || p.device == Package.Device.QUAMEREL70_1GB || p.device == Package.Device.QUAMEREL100 ? 24 : 16;
 

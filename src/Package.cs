@@ -10,7 +10,7 @@ using System.Windows.Media.TextFormatting;
 
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Tar;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 using System.Xml.Linq;
 using System.Xml.XPath;

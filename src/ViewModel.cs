@@ -1134,7 +1134,7 @@ namespace IxdeLio
                 if (File.Exists(filename))
                 {
                     BmpProperties header = new BmpProperties(filename);
-                    uint structSize = header.bmpInfoHeaderSize;
+                    long structSize = header.bmpInfoHeaderSize;
                     long width = header.bmpWidth;
                     long height = header.bmpHeight;
                     long bpp = header.bmpBitsPerPixel;
