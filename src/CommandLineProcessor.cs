@@ -696,6 +696,7 @@ namespace IxdeLio
 				{
 					Console.WriteLine();
 					Console.WriteLine("Error: Package transfer failed.");
+					exitCode = ApplicationExitCode.TransferFailure;
 				}
 			}
 			else

@@ -58,13 +58,14 @@ namespace IxdeLio
         private void buttonNext_Click(object sender, RoutedEventArgs e)
         {
             int tabIndex = tcWizard.SelectedIndex ;
-            // On the last tab Next does nothing, so the index never moves past the end.
+            // On the last tab Next does nothing, and like tab 0 for Back the last tab is taken even
+            // if disabled, so the index never moves past the end.
             if(tabIndex < tcWizard.Items.Count-1) {
                 TabItem tabItem;
                 do {
                     tabIndex++;
                     tabItem = tcWizard.ItemContainerGenerator.ContainerFromIndex(tabIndex) as TabItem;
-                } while (tabIndex < tcWizard.Items.Count && !tabItem.IsEnabled);
+                } while (tabIndex < tcWizard.Items.Count - 1 && !tabItem.IsEnabled);
                 tcWizard.SelectedIndex = tabIndex;
             }
         }
@@ -178,7 +179,10 @@ namespace IxdeLio
             dlg.DefaultExt = ".quamerel";
             dlg.Filter = "QUAMEREL Package (*.quamerel)|*.quamerel";
             if (!String.IsNullOrEmpty(cbDestination.Text)) {
-                if (System.IO.Directory.Exists(cbCrankAppPath.Text)) {
+                if (System.IO.Directory.Exists(cbDestination.Text)) {
+                    dlg.InitialDirectory = cbDestination.Text;
+                }
+                else {
                     dlg.InitialDirectory = System.IO.Path.GetDirectoryName(cbDestination.Text);
                 }
             }
@@ -205,6 +209,9 @@ namespace IxdeLio
 
             if (!String.IsNullOrEmpty(cbSystemFile.Text)) {
                 if (System.IO.Directory.Exists(cbSystemFile.Text)) {
+                    dlg.InitialDirectory = cbSystemFile.Text;
+                }
+                else {
                     dlg.InitialDirectory = System.IO.Path.GetDirectoryName(cbSystemFile.Text);
                 }
             }
@@ -248,6 +255,7 @@ namespace IxdeLio
                     else if(w > 1000 || h > 1000) {
                         isOk = false;
                     }
+                    bmi.Dispose();
 
 
                 }
@@ -272,6 +280,9 @@ namespace IxdeLio
 
             if (!String.IsNullOrEmpty(cbSplashScreen.Text)) {
                 if (System.IO.Directory.Exists(cbSplashScreen.Text)) {
+                    dlg.InitialDirectory = cbSplashScreen.Text;
+                }
+                else {
                     dlg.InitialDirectory = System.IO.Path.GetDirectoryName(cbSplashScreen.Text);
                 }
             }
@@ -299,6 +310,9 @@ namespace IxdeLio
 
             if (!String.IsNullOrEmpty(cbCanopenFile.Text)) {
                 if (System.IO.Directory.Exists(cbCanopenFile.Text)) {
+                    dlg.InitialDirectory = cbCanopenFile.Text;
+                }
+                else {
                     dlg.InitialDirectory = System.IO.Path.GetDirectoryName(cbCanopenFile.Text);
                 }
             }
@@ -326,6 +340,9 @@ namespace IxdeLio
 
             if (!String.IsNullOrEmpty(cbGenericCANFile.Text)) {
                 if (System.IO.Directory.Exists(cbGenericCANFile.Text)) {
+                    dlg.InitialDirectory = cbGenericCANFile.Text;
+                }
+                else {
                     dlg.InitialDirectory = System.IO.Path.GetDirectoryName(cbGenericCANFile.Text);
                 }
             }
@@ -353,6 +370,9 @@ namespace IxdeLio
 
             if (!String.IsNullOrEmpty(cbJ1939File.Text)) {
                 if (System.IO.Directory.Exists(cbJ1939File.Text)) {
+                    dlg.InitialDirectory = cbJ1939File.Text;
+                }
+                else {
                     dlg.InitialDirectory = System.IO.Path.GetDirectoryName(cbJ1939File.Text);
                 }
             }

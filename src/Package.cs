@@ -1004,10 +1004,10 @@ namespace IxdeLio
                     {
                         // package.tar in the local folder is overwritten on every build.
                         String wrapperFilename = this.m_localWritePath + "\\package.tar";
-                        BuildWrapper(fileList, wrapperFilename);
+                        status = BuildWrapper(fileList, wrapperFilename);
 
                         // secure the tarball
-                        String securedWrapperFilename = this.SecureThePackage(wrapperFilename, recipient);
+                        String securedWrapperFilename = status ? this.SecureThePackage(wrapperFilename, recipient) : string.Empty;
                         // SecureThePackage returns the encrypted file's path, and a missing file
                         // fails the build.
                         if (System.IO.File.Exists(securedWrapperFilename))
@@ -1109,10 +1109,10 @@ namespace IxdeLio
             if (status)
             {
                 String wrapperFilename = this.m_localWritePath + "\\package.tar";
-                BuildWrapper(fileList, wrapperFilename);
+                status = BuildWrapper(fileList, wrapperFilename);
 
                 // secure the tarball
-                String securedWrapperFilename = this.SecureThePackage(wrapperFilename, recipient);
+                String securedWrapperFilename = status ? this.SecureThePackage(wrapperFilename, recipient) : string.Empty;
                 if (System.IO.File.Exists(securedWrapperFilename))
                 {
                     status = this.BuildOuterContainer(securedWrapperFilename, this.m_packageFilename);
@@ -1149,10 +1149,12 @@ namespace IxdeLio
         /// <summary>
         /// Adds each file of sourcePath as a tar entry and ticks progress once per file.
         /// crankFilter skips names starting with '.', ending in .gde, or matching sbsim*.tmp. If
-        /// the folder is missing, an error is logged and nothing is added.
+        /// the folder is missing, an error is logged and nothing is added. Returns false when a file
+        /// here or in a subfolder could not be added.
         /// </summary>
-        private void AddDirectoryToArchive(TarArchive archive, string sourcePath, bool recursive, bool crankFilter)
+        private bool AddDirectoryToArchive(TarArchive archive, string sourcePath, bool recursive, bool crankFilter)
         {
+            bool complete = true;
             TarEntry tarEntry;
             // bSkipEntry is only assigned under crankFilter, so without the filter every file is
             // added.
@@ -1191,6 +1193,7 @@ namespace IxdeLio
                 catch (IOException e)
                 {
                     System.Console.WriteLine("Exception occurred when packaging a file: {0}", e.ToString());
+                    complete = false;
                 }
 
                 // This runs even after an IOException above, so subfolders are still visited when
@@ -1202,7 +1205,10 @@ namespace IxdeLio
                     {
                         // Subfolders are added with crankFilter false, so the filter covers only
                         // the top folder's own files.
-                        AddDirectoryToArchive(archive, subFolder, true, false);
+                        if (!AddDirectoryToArchive(archive, subFolder, true, false))
+                        {
+                            complete = false;
+                        }
                     }
                 }
             }
@@ -1210,6 +1216,8 @@ namespace IxdeLio
             {
                 System.Console.WriteLine("Error: the directory could not be found ({0}).", sourcePath);
             }
+
+            return complete;
         }
 
         private string BuildAppPackageFile()
@@ -1270,7 +1278,7 @@ namespace IxdeLio
                    tarArchive.RootPath = tarArchive.RootPath.Remove(tarArchive.RootPath.Length - 1);
                 }
 
-                AddDirectoryToArchive(tarArchive, System.IO.Path.GetDirectoryName(this.m_crankAppSourcePath), true, true);
+                bool complete = AddDirectoryToArchive(tarArchive, System.IO.Path.GetDirectoryName(this.m_crankAppSourcePath), true, true);
                 // The archive is closed first so its end blocks pass through the gzip stream
                 // before that stream writes its trailer; the file stream closes last.
                 tarArchive.Close();
@@ -1280,7 +1288,8 @@ namespace IxdeLio
 
                 try
                 {
-                    if (System.IO.File.Exists(tarResultHolderPath))
+                    // An archive missing some of the application's files is not shipped.
+                    if (complete && System.IO.File.Exists(tarResultHolderPath))
                     {
                         result = this.m_localWritePath + "\\app.tar.gz";
 
@@ -1295,6 +1304,8 @@ namespace IxdeLio
                 catch (Exception e)
                 {
                     System.Console.WriteLine("ERROR: The file could not be copied to {0}. [{1}]", result, e.ToString());
+                    // An old app.tar.gz left in place must not pass the caller's File.Exists test.
+                    result = "";
                 }
             }
 
@@ -1303,7 +1314,7 @@ namespace IxdeLio
             return result;
         }
 
-        private void BuildWrapper(List<string> fileList, string destName)
+        private bool BuildWrapper(List<string> fileList, string destName)
         {
             TarEntry tarEntry;
             String tarResultHolderPath = "";
@@ -1320,8 +1331,8 @@ namespace IxdeLio
                 status++;
             }
 
-            // Failures here only reach the console. The caller notices through the encrypted file
-            // not appearing.
+            // Failures are logged and make this return false, so the caller does not encrypt an
+            // older package.tar.
             if (status == 0)
             {
                 System.IO.Stream outStream = System.IO.File.Create(tarResultHolderPath);
@@ -1360,15 +1371,18 @@ namespace IxdeLio
                 catch (Exception e)
                 {
                     System.Console.WriteLine("ERROR: The file could not be copied to {0}. [{1}]", destName, e.ToString());
+                    status++;
                 }
             }
+
+            return status == 0;
         }
 
         /// <summary>
         /// Produces the deliverable gzip tar at destName. It holds the encrypted package, the
         /// optional system update file, and the top-level files of the install folder's vybrid and
         /// imx6 subfolders. Written to a temp file and then moved over destName. Returns false only
-        /// when the temp file or the move fails.
+        /// when the temp file, a file of those folders or the move fails.
         /// </summary>
         private bool BuildOuterContainer(string securedPackage, string destName)
         {
@@ -1422,11 +1436,11 @@ namespace IxdeLio
 
                 tarArchive.RootPath = rootPath;
                 // Both folders are added non-recursively and unfiltered. A missing folder only
-                // logs an error.
-                AddDirectoryToArchive(tarArchive, AppDomain.CurrentDomain.BaseDirectory + "vybrid", false, false);
+                // logs an error; a file in them that could not be added fails the build.
+                status = AddDirectoryToArchive(tarArchive, AppDomain.CurrentDomain.BaseDirectory + "vybrid", false, false) && status;
 
                 tarArchive.RootPath = rootPath;
-                AddDirectoryToArchive(tarArchive, AppDomain.CurrentDomain.BaseDirectory + "imx6", false, false);
+                status = AddDirectoryToArchive(tarArchive, AppDomain.CurrentDomain.BaseDirectory + "imx6", false, false) && status;
 
                 tarArchive.Close();
                 gzipStream.Close();
@@ -1434,7 +1448,7 @@ namespace IxdeLio
 
                 try
                 {
-                    if (System.IO.File.Exists(tarResultHolderPath))
+                    if (status && System.IO.File.Exists(tarResultHolderPath))
                     {
                         if (System.IO.File.Exists(destName)) { System.IO.File.Delete(destName); }
 

@@ -1085,9 +1085,10 @@ namespace IxdeLio
                 // Perform the file transfer.
                 ssh.TransferFile(filename, "/tmp/usb_archive.file", SshTransferProgressCallback);
             }
-            catch (Renci.SshNet.Common.SshConnectionException)
+            catch (Exception)
             {
-                // A dropped connection resets progress to 0, so the check below reports a failure.
+                // A failed transfer, such as a dropped connection, resets progress to 0, so the
+                // check below reports a failure and the transfer state is left.
                 m_transferProgress = 0;
                 RaisePropertyChanged("buildProgress");
             }
@@ -1274,6 +1275,7 @@ namespace IxdeLio
             string err = proc.StandardError.ReadToEnd();
             Console.WriteLine(output);
             Console.WriteLine(err);
+            proc.Dispose();
         }
     }
 }

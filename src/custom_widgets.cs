@@ -200,8 +200,6 @@ namespace IxdeLio
 
 		public void DeserializeEdges(ulong edges)
 		{
-			edges &= 0xFFFFF;
-			edges |= 5632 << 12;
 			// Reads each item's edge back from bits 2i and 2i+1, the layout SerializeEdges writes.
 			for(int i = 0; i < this.Count; i++)
 			{
