@@ -621,7 +621,7 @@ namespace IxdeLio
 
 			// A relative argument becomes absolute against the current directory. Path.Combine
 			// keeps a rooted argument as given.
-			path = Path.GetFullPath((Path.Combine(Directory.GetCurrentDirectory(), next_arg)));
+			path = Path.GetFullPath(Path.Combine(Directory.GetCurrentDirectory(), next_arg));
 
 			if(IsValidFile(next_arg, extension, should_exist))
 			{
@@ -675,7 +675,7 @@ namespace IxdeLio
 		private ApplicationExitCode TransferPackage(string filepath)
 		{
 			ApplicationExitCode exitCode = ApplicationExitCode.TransferFailure;
-			IxdeLio.Ssh ssh = new Ssh();
+			Ssh ssh = new Ssh();
 			Console.WriteLine("Connecting to " + this.IP_address);
 			// A failed connection reports KeyNotTransferedFailure rather than TransferFailure.
 			exitCode = ssh.Connect(this.IP_address) ? ApplicationExitCode.Success : ApplicationExitCode.KeyNotTransferedFailure;

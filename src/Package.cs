@@ -249,8 +249,8 @@ namespace IxdeLio
                     XDocument project = XDocument.Load(filename);
 
                     value = project.Root.Element("Application").Element("OutputFilename").ElementValueNull();
-                    if (!string.IsNullOrWhiteSpace(value.ToString()))
-                        this.packageFilename = value.ToString();
+                    if (!string.IsNullOrWhiteSpace(value))
+                        this.packageFilename = value;
 
                     value = project.Root.Element("AppOptions").Element("DeviceType").ElementValueNull();
                     Device newDevice;
@@ -343,11 +343,11 @@ namespace IxdeLio
                         {
                             this.encoder = value;
                         }
-                        else if (value.ToString().Equals("X4"))
+                        else if (value.Equals("X4"))
                         {
                             this.encoder = "Encoder X4 GPIO9/10";
                         }
-                        else if (value.ToString().Equals("X1"))
+                        else if (value.Equals("X1"))
                         {
                             this.encoder = "Encoder X1 GPIO9/10";
                         }
@@ -362,8 +362,8 @@ namespace IxdeLio
                     {
                         // The keypad is accepted only as "None" or when
                         // ViewModel.InspectKeypadFile accepts the name.
-                        if (value.ToString().Equals("None") || ViewModel.InspectKeypadFile(this, value.ToString()))
-                            this.keypad = value.ToString();
+                        if (value.Equals("None") || ViewModel.InspectKeypadFile(this, value))
+                            this.keypad = value;
                         else
                             System.Console.WriteLine("Warning: Invalid value for \"KeypadFile\" found in packinglist.");
                     }
@@ -399,7 +399,7 @@ namespace IxdeLio
                     value = project.Root.Element("AppOptions").Element("SBengineOptions").ElementValueNull();
                     if (!string.IsNullOrWhiteSpace(value))
                     {
-                        this.sbengineOptions = value.ToString();
+                        this.sbengineOptions = value;
                     }
                     else
                     {
@@ -454,9 +454,9 @@ namespace IxdeLio
                         foreach (XElement next in wakeupSourceElements)
                         {
                             gotSomeSources = true;
-                            String sourceName = next.AttributeValueOrDefault("Name", "").ToString();
-                            String sourceEnabled = next.AttributeValueOrDefault("Enabled", "").ToString();
-                            String sourceEdge = next.AttributeValueOrDefault("Edge", "").ToString();
+                            String sourceName = next.AttributeValueOrDefault("Name", "");
+                            String sourceEnabled = next.AttributeValueOrDefault("Enabled", "");
+                            String sourceEdge = next.AttributeValueOrDefault("Edge", "");
 
                             NexusConfig.WakeupSourceNames wsName = (NexusConfig.WakeupSourceNames)Enum.Parse(typeof(NexusConfig.WakeupSourceNames), sourceName);
                             bool wsEnabled = XmlConvert.ToBoolean(sourceEnabled);
@@ -530,8 +530,8 @@ namespace IxdeLio
                     {
                         // The path is kept only if the file exists on this PC at load time;
                         // otherwise the previous path stays.
-                        if (File.Exists(value.ToString()))
-                            this.splashScreenFilename = value.ToString();
+                        if (File.Exists(value))
+                            this.splashScreenFilename = value;
                         else
                             enabled = false;
                     }
@@ -555,8 +555,8 @@ namespace IxdeLio
                     value = project.Root.Element("AppOptions").Element("SystemFile").ElementValueNull();
                     if (!string.IsNullOrWhiteSpace(value))
                     {
-                        if (File.Exists(value.ToString()))
-                            this.systemUpdateFilename = value.ToString();
+                        if (File.Exists(value))
+                            this.systemUpdateFilename = value;
                         else
                             enabled = false;
                     }
@@ -639,8 +639,8 @@ namespace IxdeLio
                     value = project.Root.Element("Communications").Element("CANopen").ElementValueNull();
                     if (!string.IsNullOrWhiteSpace(value))
                     {
-                        if (File.Exists(value.ToString()))
-                            this.CANopenFilename = value.ToString();
+                        if (File.Exists(value))
+                            this.CANopenFilename = value;
                         else
                             enabled = false;
                     }
@@ -664,8 +664,8 @@ namespace IxdeLio
                     value = project.Root.Element("Communications").Element("GenericCAN").ElementValueNull();
                     if (!string.IsNullOrWhiteSpace(value))
                     {
-                        if (File.Exists(value.ToString()))
-                            this.GenericCANFilename = value.ToString();
+                        if (File.Exists(value))
+                            this.GenericCANFilename = value;
                         else
                             enabled = false;
                     }
@@ -689,8 +689,8 @@ namespace IxdeLio
                     value = project.Root.Element("Communications").Element("J1939").ElementValueNull();
                     if (!string.IsNullOrWhiteSpace(value))
                     {
-                        if (File.Exists(value.ToString()))
-                            this.J1939Filename = value.ToString();
+                        if (File.Exists(value))
+                            this.J1939Filename = value;
                         else
                             enabled = false;
                     }
@@ -733,9 +733,9 @@ namespace IxdeLio
                     value = project.Root.Element("Build").Element("KeyName").ElementValueNull();
                     if (!string.IsNullOrWhiteSpace(value))
                     {
-                        if (ViewModel.getKeyList().Contains(value.ToString()))
+                        if (ViewModel.getKeyList().Contains(value))
                         {
-                            this.encryptionKey = value.ToString();
+                            this.encryptionKey = value;
                             if (String.Compare(this.encryptionKey, "VALNORIO QUAMEREL") == 0)
                             {
                                 this.encryptionKey = "Briverex QUAMEREL";
@@ -914,8 +914,8 @@ namespace IxdeLio
                 // build continues.
                 if (this.m_packageSizeRaw > maxAppBytes)
                 {
-                    double appMb = Math.Round((double)(this.m_packageSizeRaw / 1048576.0), 2);
-                    double limitMb = Math.Round((double)(maxAppBytes / 1048576.0), 2);
+                    double appMb = Math.Round(this.m_packageSizeRaw / 1048576.0, 2);
+                    double limitMb = Math.Round(maxAppBytes / 1048576.0, 2);
 
                     if (this.m_suppressDialogs)
                     {
@@ -1185,7 +1185,7 @@ namespace IxdeLio
                             tarEntry = TarEntry.CreateEntryFromFile(file.FullName);
                             archive.WriteEntry(tarEntry, false);
 
-                            IncrementProgress(1, (file.Name));
+                            IncrementProgress(1, file.Name);
                             System.Console.WriteLine("added {0} with {1} bytes ({2})", file.FullName, file.Length,m_buildProgress);
                         }
                     }
@@ -1348,10 +1348,10 @@ namespace IxdeLio
                     // expects under /tmp/install/package/. Every file in fileList therefore needs
                     // a distinct file name. Two files with the same name from different folders
                     // would produce two entries with one name.
-                    tarEntry.Name = System.IO.Path.GetFileName((f));
+                    tarEntry.Name = System.IO.Path.GetFileName(f);
                     tarArchive.WriteEntry(tarEntry, false);
 
-                    IncrementProgress(1, (tarEntry.Name));
+                    IncrementProgress(1, tarEntry.Name);
                     System.Console.WriteLine("Adding {0}", f);
                 }
 
@@ -1411,7 +1411,7 @@ namespace IxdeLio
                 tarEntry.Name = System.IO.Path.GetFileName(securedPackage);
                 tarArchive.WriteEntry(tarEntry, false);
 
-                IncrementProgress(1, (securedPackage));
+                IncrementProgress(1, securedPackage);
                 System.Console.WriteLine("added {0} ({1})", securedPackage, this.m_buildProgress);
 
                 // The system update file sits beside the encrypted package in the outer container,
@@ -1422,7 +1422,7 @@ namespace IxdeLio
                     tarEntry.Name = System.IO.Path.GetFileName(m_systemUpdateFilename);
                     tarArchive.WriteEntry(tarEntry, false);
 
-                    IncrementProgress(1, (m_systemUpdateFilename));
+                    IncrementProgress(1, m_systemUpdateFilename);
                     System.Console.WriteLine("added {0} ({1})", m_systemUpdateFilename,m_buildProgress);
                 }
 

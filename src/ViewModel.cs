@@ -1242,7 +1242,7 @@ namespace IxdeLio
                     XElement root = xdoc.Root;
                     // If the Encoder or EncoderQuadrature element is missing, this throws and is
                     // caught, so an empty string is returned.
-                    quad = (root.Element("Encoder")).Element("EncoderQuadrature").Value;
+                    quad = root.Element("Encoder").Element("EncoderQuadrature").Value;
                 }
                 catch (Exception e)
                 {

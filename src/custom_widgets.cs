@@ -204,7 +204,7 @@ namespace IxdeLio
 			for(int i = 0; i < this.Count; i++)
 			{
 				var shifted_index = i * 2;
-				this.ElementAt(i).edge = (WakeupSourceItem.WakeupEdge)((edges >> shifted_index) & (ulong)0x3);
+				this.ElementAt(i).edge = (WakeupSourceItem.WakeupEdge)((edges >> shifted_index) & 0x3);
 			}
 		}
 	}
