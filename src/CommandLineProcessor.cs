@@ -749,7 +749,6 @@ namespace IxdeLio
 				{
 					var s2 = new BmpProperties(filename);
 
-					var hsize = s2.bmpInfoHeaderSize;
 					var width = s2.bmpWidth;
 					var height = s2.bmpHeight;
 					var depth = s2.bmpBitsPerPixel;

@@ -19,8 +19,7 @@ namespace IxdeLio {
             m_action();
         }
         public bool CanExecute(object parameter) {
-            return 
-true;
+            return true;
         }
     }
 }

@@ -1913,8 +1913,7 @@ namespace IxdeLio
         /// </summary>
         private string SecureThePackage(String packageFilename, string recipient)
         {
-            string securedPackage = GnuPG.Encrypt(packageFilename, recipient);
-            return securedPackage;
+            return GnuPG.Encrypt(packageFilename, recipient);
         }
 
         private bool CreateAppScriptQUAMEREL100(List<string> fileList)

@@ -242,7 +242,7 @@ namespace IxdeLio
                 // The count is cached for allowKeySelect, which reports the state as of the last
                 // KeyList read.
                 m_keyListCount = keyList.Count;
-                return getKeyList();
+                return keyList;
             }
         }
 
@@ -1135,7 +1135,6 @@ namespace IxdeLio
                 if (File.Exists(filename))
                 {
                     BmpProperties header = new BmpProperties(filename);
-                    long structSize = header.bmpInfoHeaderSize;
                     long width = header.bmpWidth;
                     long height = header.bmpHeight;
                     long bpp = header.bmpBitsPerPixel;
