@@ -747,13 +747,13 @@ namespace IxdeLio
 			{
 				if(System.IO.File.Exists(filename))
 				{
-					var s2 = new BmpProperties(filename);
+					var header = new BmpProperties(filename);
 
-					var width = s2.bmpWidth;
-					var height = s2.bmpHeight;
-					var depth = s2.bmpBitsPerPixel;
+					var width = header.bmpWidth;
+					var height = header.bmpHeight;
+					var depth = header.bmpBitsPerPixel;
 
-					if(s2.IsValid())
+					if(header.IsValid())
 					{
 						// QUAMEREL28 allows up to 240x320 and every other device up to 800x480. The
 						// depth must match exactly, not just fit.

@@ -2278,13 +2278,13 @@ namespace IxdeLio
         {
             DispatcherFrame waitFrame = new DispatcherFrame();
 
-            var t = action.BeginInvoke(dummy =>
+            var asyncResult = action.BeginInvoke(dummy =>
             {
                 waitFrame.Continue = false;
             }, null);
 
             Dispatcher.PushFrame(waitFrame);
-            action.EndInvoke(t);
+            action.EndInvoke(asyncResult);
         }
 
         // Properties

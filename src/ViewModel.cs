@@ -78,8 +78,8 @@ namespace IxdeLio
         ObservableCollection<string> getWakeupEdges()
         {
             ObservableCollection<string> OptionsList = new ObservableCollection<string>();
-            foreach( var pair in WakeupSourceItem.WakeUpEdgeLookup.Keys )
-                OptionsList.Add( pair );
+            foreach( var edgeName in WakeupSourceItem.WakeUpEdgeLookup.Keys )
+                OptionsList.Add( edgeName );
             return OptionsList;
         }
 
@@ -793,9 +793,9 @@ namespace IxdeLio
                         nextItem.enabled = false;
                         nextItem.visibility = Visibility.Collapsed;
                     }
-                    m_wakeupList[0].visibility = Visibility.Visible;
-                    m_wakeupList[0].enabled = true;
-                    m_wakeupList[0].edge = WakeupSourceItem.WakeupEdge.Rising;
+                    m_wakeupList[WakeupSourceList.GPIO1_INDEX].visibility = Visibility.Visible;
+                    m_wakeupList[WakeupSourceList.GPIO1_INDEX].enabled = true;
+                    m_wakeupList[WakeupSourceList.GPIO1_INDEX].edge = WakeupSourceItem.WakeupEdge.Rising;
                     break;
                 case Package.Device.QUAMEREL70_256MB:
                 case Package.Device.QUAMEREL70_1GB:

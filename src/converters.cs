@@ -15,22 +15,22 @@ namespace IxdeLio
 
 		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			int x = (int)value;
+			int seconds = (int)value;
 			string rtn = "";
 
-			if(x < SECONDS_PER_MINUTE)
+			if(seconds < SECONDS_PER_MINUTE)
 			{
 				rtn = "1 Minute";
 			}
-			else if(x < SECONDS_PER_HOUR)
+			else if(seconds < SECONDS_PER_HOUR)
 			{
-				int numMinutes = x / SECONDS_PER_MINUTE;
+				int numMinutes = seconds / SECONDS_PER_MINUTE;
 				rtn = numMinutes + " Minute";
 				rtn += (numMinutes == 1) ? "" : "s";
 			}
-			else if(x < 48 * SECONDS_PER_HOUR)
+			else if(seconds < 48 * SECONDS_PER_HOUR)
 			{
-				double numHours = Math.Round((double)x / SECONDS_PER_HOUR, 1);
+				double numHours = Math.Round((double)seconds / SECONDS_PER_HOUR, 1);
 				rtn = numHours + " Hour";
 				rtn += (numHours == 1) ? "" : "s";
 			}
@@ -48,7 +48,7 @@ namespace IxdeLio
 		/// </summary>
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			int x = 0;
+			int seconds = 0;
 
 			try
 			{
@@ -67,13 +67,13 @@ namespace IxdeLio
 						multiplier = SECONDS_PER_HOUR;
 						break;
 				}
-				x = (int)(float.Parse(value_str) * multiplier);
+				seconds = (int)(float.Parse(value_str) * multiplier);
 			}
 			catch{
 				System.Windows.MessageBox.Show("Failure converting "+(string)value+" to int.");
 			}
 
-			return x;
+			return seconds;
 		}
 	}
 
@@ -85,17 +85,17 @@ namespace IxdeLio
 	{
 		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			Package.Device x = (Package.Device)value;
-			string rtn = x.ToString();
+			Package.Device device = (Package.Device)value;
+			string rtn = device.ToString();
 			rtn = rtn.Replace("_", " ");
 			return rtn;
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			string x = (string)value;
-			x = x.Replace(" ", "_");
-			Package.Device rtn = (Package.Device)Enum.Parse(typeof(Package.Device), x);
+			string name = (string)value;
+			name = name.Replace(" ", "_");
+			Package.Device rtn = (Package.Device)Enum.Parse(typeof(Package.Device), name);
 			return rtn;
 		}
 	}
